@@ -80,7 +80,7 @@ string SetUp()
 {
     var body = player.transform.Find("Body");
     var sprite = body.GetComponent<SpriteRenderer>();
-    var animators = player.transform.GetComponentsInChildren<Animator>().Where(a => a.enabled).Select(a => a.gameObject.name);
+    var animators = player.transform.GetComponentsInChildren<Animator>().Where(a => a.enabled).Select(a => a.gameObject.name).DefaultIfEmpty("none");
     return "sprite " + sprite.sprite.name + (sprite.enabled ? "" : " (hidden)") + " scale " + body.localScale
         + " height " + body.position.y.ToString("0.00") + ", animators on: " + string.Join(" ", animators)
         + ", rocket pack " + (player.transform.Find("RocketPack").GetComponent<SpriteRenderer>().enabled ? "shown" : "hidden");
