@@ -132,6 +132,7 @@ public class PlatformerCharacter2D : MonoBehaviour {
                     GetComponent<AudioSource>().Play();
                     anim.SetBool("TapJump", true);
                     SharkAnim.SetBool("TapJump", true);
+                    SquidAnim.SetBool("TapJump", true);
 
                     rigidbody2D.AddForce(new Vector2(0f, jumpForce));
                     rigidbody2D.gravityScale =gravity_scale;
@@ -276,8 +277,8 @@ public class PlatformerCharacter2D : MonoBehaviour {
             {
                 // Only this branch changes laserPosition, putting it 10 units above the player.
                 laserPosition = new Vector3(transform.position.x, transform.position.y +10f, transform.position.z);
+                Instantiate(laser, laserPosition, transform.localRotation);
             }
-            Instantiate(laser, laserPosition, transform.localRotation);
             rigidbody2D.position = new Vector2(rigidbody2D.position.x, 5f * rigidbody2D.position.y /6);
 
             Vector2 slamSpeedVector = new Vector2 (0f, slamSpeed);

@@ -136,7 +136,10 @@ public class GameTests
         Assert.True(PlatformerCharacter2D.slamming);
         Assert.InRange(Height / top, 0.8f, 0.84f);
         Assert.Equal(character == "Whale", Named("Blowhole(Clone)") != null);
-        Assert.Equal(character == "Whale" ? 0f : top + 10f, Named("laser(Clone)").transform.position.y, 3);
+        if (character == "Whale")
+            Assert.Null(Named("laser(Clone)"));
+        else
+            Assert.Equal(top + 10f, Named("laser(Clone)").transform.position.y, 3);
         Frame();
         Assert.True(Player.transform.GetComponentsInChildren<Animator>()[1].GetBool("TapSlam"));
         Assert.InRange(Player.transform.Find("RocketPack").localRotation.eulerAngles.y + Height, 89.5f, 90f);
