@@ -281,7 +281,6 @@ public class PlatformerCharacter2D : MonoBehaviour {
             }
             rigidbody2D.position = new Vector2(rigidbody2D.position.x, 5f * rigidbody2D.position.y /6);
 
-            Vector2 slamSpeedVector = new Vector2 (0f, slamSpeed);
             anim.SetBool("TapJump", false);
             anim.SetBool("TapSlam", true);
             SharkAnim.SetBool("TapJump", false);
